@@ -1,0 +1,35 @@
+public class GameEvent
+{
+    public enum EventType
+    {
+        LogBeginTurn,
+        LogEndTurn,
+        LogBeginActionRound,
+        LogEndActionRound,
+        LogBeginCardEvent,
+        LogEndCardEvent,
+        LogBeginOps,
+        LogEndOps,
+        LogInfluenceChange,
+        LogRevealHeadline,
+        LogCoupResult,
+        LogRealignmentResult,
+        LogWarResult,
+        LogMilitaryOps,
+        LogDefconLevel,
+        LogVPTrack,
+        LogSpaceRaceResult,
+        LogSpaceRaceAdvance,
+        LogDiscard,
+        LogCardInPlayStatus,
+        LogCancelAction,
+        LogReportSides,
+        LogRevealCard,
+        LogPlayAdditionalCard,
+        LogTrapResult,
+        LogBiddingResult,
+        LogGrainSalesResult,
+        LogChernobyl,
+        LogOlympics
+    }
+}
