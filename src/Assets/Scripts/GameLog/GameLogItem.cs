@@ -82,8 +82,7 @@ public class GameLogItem : MonoBehaviour
 
     public void SetItemName(string name, int playerID)
     {
-        GameLogItem item = this.GetComponent<GameLogItem>();
-        item.m_LogItemName.text = name;
+        m_LogItemName.text = name;
         if (playerID == -1)
         {
             m_colorizer.Colorize(false);
@@ -96,31 +95,27 @@ public class GameLogItem : MonoBehaviour
 
     public void SetItemDesc(string desc)
     {
-        GameLogItem item = this.GetComponent<GameLogItem>();
-        item.m_LogItemDesc.text = desc;
+        m_LogItemDesc.text = desc;
     }
      
     public void SetItemDetail(string detail)
     {
-        GameLogItem item = this.GetComponent<GameLogItem>();
-        item.m_LogItemDetail.text = detail;
+        m_LogItemDetail.text = detail;
         CalculateBounds();
     }
 
     public void AppendDetail(string detail)
     {
-        GameLogItem item = this.GetComponent<GameLogItem>();
-        item.m_LogItemDetail.text += detail;
-        item.m_LogItemDetail.text += "\n";
+        m_LogItemDetail.text += detail;
+        m_LogItemDetail.text += "\n";
         CalculateBounds();
     }
 
     private void CalculateBounds()
     {
-        GameLogItem item = this.GetComponent<GameLogItem>();
-        if (item.m_LogItemDetail.preferredHeight > item.m_detalisRect.sizeDelta.y)
+        if (m_LogItemDetail.preferredHeight > m_detalisRect.sizeDelta.y)
         {
-            item.m_detalisRect.sizeDelta = new Vector2(item.m_detalisRect.sizeDelta.x, item.m_LogItemDetail.preferredHeight);
+            m_detalisRect.sizeDelta = new Vector2(m_detalisRect.sizeDelta.x, m_LogItemDetail.preferredHeight);
         }
     }
 
