@@ -59,7 +59,7 @@ public class GameLog : MonoBehaviour
 
         LayoutElement layoutElement = m_logItemCurrent.gameObject.GetComponent<LayoutElement>();
         Vector2 delta = m_gridTransform.sizeDelta;
-        m_gridTransform.sizeDelta = new Vector2(0 + layoutElement.minWidth * numLogs - Screen.width, delta.y);
+        m_gridTransform.sizeDelta = new Vector2(layoutElement.minWidth * numLogs - Screen.width, delta.y);
         m_scrollRect.horizontalNormalizedPosition = 1;
     }
 
@@ -388,7 +388,7 @@ public class GameLog : MonoBehaviour
                         int cardID = logData.entries[entryIdx].logSourceInstanceID;
                         int inPlay = logData.entries[entryIdx].logData;
                         int rcardID = cardID - 100;
-                        Detail += "" + TwilightCardDefinitions.GetCardName(rcardID) + ((inPlay != 0) ? " is now in play.\n" : " is no longer in play.\n");
+                        Detail += TwilightCardDefinitions.GetCardName(rcardID) + ((inPlay != 0) ? " is now in play.\n" : " is no longer in play.\n");
                     }
                     break;
                 case GameEvent.EventType.LogCancelAction:
@@ -558,7 +558,6 @@ public class GameLog : MonoBehaviour
         logItem.SetItemDesc(SubTitle);
         logItem.SetItemDetail(Detail);
         pinnedPacket.Free();
-        return ;
     }
 
     public void UpdateGameLog()
