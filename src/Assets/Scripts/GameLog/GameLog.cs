@@ -317,10 +317,10 @@ public class GameLog : MonoBehaviour
                     break;
                 case GameEvent.EventType.LogDefconLevel:
                     {
-                        int change = logData.entries[entryIdx].logSourceInstanceID;
-                        int level = logData.entries[entryIdx].logTargetInstanceID;
+                        int newLevel = logData.entries[entryIdx].logSourceInstanceID;
+                        int oldLevel = logData.entries[entryIdx].logTargetInstanceID;
 
-                        Detail += "DEFCON " + ((change > level) ? "improves to " : "degrades to ") + change + "\n";
+                        Detail += "DEFCON " + ((newLevel > oldLevel) ? "improves to " : "degrades to ") + newLevel + "\n";
                     }
                     break;
                 case GameEvent.EventType.LogVPTrack:
